@@ -1,19 +1,15 @@
 #nullable disable
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.Utils.Localization;
-using DevExpress.Utils.Svg;
 using DevExpress.XtraBars;
 using SkiaSharp;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using MelviRex.Tools;
-using MelviRex.Tools.Job;
-using MelviRex.Tools.Net;
-using MelviRex.Tools.Net.Escon;
-using MelviRex.Tools.Utils;
+using static MelviRex.Tools.Job;
 
 namespace MelviRex
 {
@@ -463,6 +459,71 @@ namespace MelviRex
                     gcResult.RefreshDataSource();
                 }));
             }
+        }
+        #endregion
+
+        #region 方法: 作业文件
+        /// <summary>
+        /// Makes the work folder's subfolders that are missing.
+        /// </summary>
+        private void CheckFolders()
+        {
+            foreach (var name in new[] { ProgramName, SoundName, ImageName, LogName })
+                Directory.CreateDirectory(Path.Combine(FolderPath, name));
+        }
+
+        /// <summary>
+        /// The jobs in the Programs folder, in job-number order, each under its file's name.
+        /// </summary>
+        private List<JobListItem> InitJobList()
+        {
+            var list = new List<JobListItem>();
+            foreach (var file in Directory.GetFiles(Path.Combine(FolderPath, ProgramName), "*.job"))
+            {
+                using var f = new FileStream(file, FileMode.Open, FileAccess.Read);
+                using var br = new BinaryReader(f);
+                var header = new JobHeader(new List<byte>(br.ReadBytes(JobHeader.Size)));
+                list.Add(new JobListItem
+                {
+                    Index = header.JobNo, Name = Path.GetFileNameWithoutExtension(file),
+                    StepCount = header.StepCount, ScrewCount = header.ScrewCount
+                });
+            }
+
+            return list.OrderBy(x => x.Index).ToList();
+        }
+
+        /// <summary>
+        /// The lowest job number from 1 that no job has.
+        /// </summary>
+        private int GetEmptyJobNo()
+        {
+            var used = InitJobList().Select(x => x.Index).ToList();
+            var no = 1;
+            while (used.Contains(no)) no++;
+            return no;
+        }
+
+        /// <summary>
+        /// NewJob001, NewJob002, ...: the first that no job file has.
+        /// </summary>
+        private string GetEmptyJobName()
+        {
+            var i = 1;
+            while (File.Exists(Path.Combine(FolderPath, ProgramName, $"NewJob{i:D03}.job"))) i++;
+            return $"NewJob{i:D03}";
+        }
+
+        private static int GetAllScrew(Job job)
+        {
+            return job.Body.Bodies.OfType<StepFastening>().Sum(x => x.ScrewCount);
+        }
+
+        private static IEnumerable<T> Swap<T>(IEnumerable<T> list, int a, int b)
+        {
+            var result = list.ToList();
+            (result[a], result[b]) = (result[b], result[a]);
+            return result;
         }
         #endregion
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO.Compression;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using MelviRex.Tools;
 using MelviRex.Tools;
 

@@ -1,0 +1,83 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MelviRex.Tests
+{
+    /// <summary>
+    /// Runs a FormRcs on its own UI thread, as Program.Main does, and reaches its controls and
+    /// private state by name.
+    /// </summary>
+    public sealed class FormHost : IDisposable
+    {
+        private readonly Thread _thread;
+
+        public FormHost()
+        {
+            var ready = new ManualResetEventSlim();
+            _thread = new Thread(() =>
+            {
+                Form = new FormRcs();
+                Form.Load += (_, _) => ready.Set();
+                Application.Run(Form);
+            });
+            _thread.SetApartmentState(ApartmentState.STA);
+            _thread.Start();
+            ready.Wait(TimeSpan.FromSeconds(30));
+        }
+
+        public FormRcs Form { get; private set; }
+
+        /// <summary>
+        /// Runs the action on the UI thread and waits for it.
+        /// </summary>
+        public T Ui<T>(Func<T> func) => (T)Form.Invoke(func);
+
+        public void Ui(Action action) => Form.Invoke(action);
+
+        public T Get<T>(string name) => (T)Member(name);
+
+        public object Member(string name)
+        {
+            var type = typeof(FormRcs);
+            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+            if (field != null) return field.GetValue(Form);
+            return type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
+        }
+
+        public void Set(string name, object value) =>
+            typeof(FormRcs).GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, value);
+
+        public object Call(string name, params object[] args) =>
+            typeof(FormRcs).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Static).Invoke(Form, args);
+
+        /// <summary>
+        /// Answers the next message box with the given result, as a user clicking its button.
+        /// </summary>
+        public void Answer(DialogResult result) => Ui(() =>
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (_, _) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form == Form) continue;
+                    timer.Stop();
+                    form.DialogResult = result;
+                    return;
+                }
+            };
+            timer.Start();
+        });
+
+        public void Dispose()
+        {
+            Ui(() => Form.Close());
+            _thread.Join(TimeSpan.FromSeconds(10));
+        }
+    }
+}
