@@ -49,7 +49,11 @@ namespace DevExpress.XtraGrid
                 if (ColumnCount == 0 && MainView != null)
                     foreach (var column in MainView.Columns)
                         Columns.Add(CreateColumn(column, MainView.OptionsBehavior.Editable));
+                if (value == _dataSource) return;
                 _dataSource = value;
+                // Unbinding first keeps the focused row of the old list from pointing past the
+                // end of the new one.
+                Binding.DataSource = null;
                 Binding.DataSource = value;
             }
         }
