@@ -223,7 +223,9 @@ namespace MelviRex
                 using (var image = surface.Snapshot()) using (var data = image.Encode(SKEncodedImageFormat.Jpeg, 100) )
                     using (var mStream = new MemoryStream(data.ToArray()))
                     {
-                        var bm = new Bitmap(mStream, false);
+                        // A copy: a Bitmap read from a stream needs the stream for as long as
+                        // it lives, and this one is closed here.
+                        var bm = new Bitmap(new Bitmap(mStream, false));
                         picImage.Image = bm;
                     }
                 }

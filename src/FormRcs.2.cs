@@ -508,23 +508,23 @@ namespace MelviRex
                     // The copy is always appended at the end, whatever row is focused. Headers and
                     // bodies are parallel lists, so every entry must be added to both at the same
                     // index.
-                    JobInfo.Body.Headers.Add(new Job.StepHeader(JobInfo.Body.Headers[stepIndex].Data));
+                    JobInfo.Body.Headers.Add(new Job.StepHeader(JobInfo.Body.Headers[stepIndex].Data.ToList()));
                     switch (JobInfo.Body.Headers[JobInfo.Body.Headers.Count - 1].Type)
                     {
                         case StepType.Fastening:
-                            JobInfo.Body.Bodies.Add(new Job.StepFastening(JobInfo.Body.Bodies[stepIndex].Data));
+                            JobInfo.Body.Bodies.Add(new Job.StepFastening(JobInfo.Body.Bodies[stepIndex].Data.ToList()));
                             break;
                         case StepType.Input:
-                            JobInfo.Body.Bodies.Add(new Job.StepInput(JobInfo.Body.Bodies[stepIndex].Data));
+                            JobInfo.Body.Bodies.Add(new Job.StepInput(JobInfo.Body.Bodies[stepIndex].Data.ToList()));
                             break;
                         case StepType.Output:
-                            JobInfo.Body.Bodies.Add(new Job.StepOutput(JobInfo.Body.Bodies[stepIndex].Data));
+                            JobInfo.Body.Bodies.Add(new Job.StepOutput(JobInfo.Body.Bodies[stepIndex].Data.ToList()));
                             break;
                         case StepType.Delay:
-                            JobInfo.Body.Bodies.Add(new Job.StepDelay(JobInfo.Body.Bodies[stepIndex].Data));
+                            JobInfo.Body.Bodies.Add(new Job.StepDelay(JobInfo.Body.Bodies[stepIndex].Data.ToList()));
                             break;
                         case StepType.Message:
-                            JobInfo.Body.Bodies.Add(new Job.StepMessage(JobInfo.Body.Bodies[stepIndex].Data));
+                            JobInfo.Body.Bodies.Add(new Job.StepMessage(JobInfo.Body.Bodies[stepIndex].Data.ToList()));
                             break;
                         case StepType.None:
                             break;
@@ -537,9 +537,8 @@ namespace MelviRex
                         if (JobInfo.Body.Bodies[stepIndex] is not Job.StepFastening oldBody) return;
                         if (JobInfo.Body.Bodies[JobInfo.Body.Bodies.Count - 1] is not Job.StepFastening
                             lastBody) return;
-                        // The new fastening body is built from the source Data, and the source
-                        // step's position list is appended to it here.
-                        lastBody.PosList.AddRange(oldBody.PosList);
+                        // The new fastening body gets copies of the source step's positions.
+                        lastBody.PosList.AddRange(oldBody.PosList.Select(x => new Job.Pos(x.Data.ToList())));
                     }
 
                     var steps = gcStepMgr.DataSource as List<StepListItem>;
@@ -558,30 +557,30 @@ namespace MelviRex
                 case "btStepEdit":
                     StepEditIndex = stepIndex;
                     PosEditIndex = 0;
-                    StepInfo = new Job.StepHeader(JobInfo.Body.Headers[StepEditIndex].Data);
+                    StepInfo = new Job.StepHeader(JobInfo.Body.Headers[StepEditIndex].Data.ToList());
                     switch (StepInfo.Type)
                     {
                         case StepType.Fastening:
-                            // Editing works on a new body and a new position list, so the step
-                            // inside JobInfo stays as it was until the edit is applied.
-                            StepData = new Job.StepFastening(JobInfo.Body.Bodies[StepEditIndex].Data);
+                            // Editing works on a copy of the body and its positions, so the step
+                            // inside JobInfo stays as it was until the edit is saved.
+                            StepData = new Job.StepFastening(JobInfo.Body.Bodies[StepEditIndex].Data.ToList());
                             ((Job.StepFastening) StepData).PosList =
-                                new List<Job.Pos>(((Job.StepFastening) JobInfo.Body.Bodies[StepEditIndex]).PosList);
+                                ((Job.StepFastening) JobInfo.Body.Bodies[StepEditIndex]).PosList.Select(x => new Job.Pos(x.Data.ToList())).ToList();
                             // This runs only for fastening steps; the other step types leave
                             // TempPos as it is.
                             TempPos = false;
                             break;
                         case StepType.Input:
-                            StepData = new Job.StepInput(JobInfo.Body.Bodies[StepEditIndex].Data);
+                            StepData = new Job.StepInput(JobInfo.Body.Bodies[StepEditIndex].Data.ToList());
                             break;
                         case StepType.Output:
-                            StepData = new Job.StepOutput(JobInfo.Body.Bodies[StepEditIndex].Data);
+                            StepData = new Job.StepOutput(JobInfo.Body.Bodies[StepEditIndex].Data.ToList());
                             break;
                         case StepType.Delay:
-                            StepData = new Job.StepDelay(JobInfo.Body.Bodies[StepEditIndex].Data);
+                            StepData = new Job.StepDelay(JobInfo.Body.Bodies[StepEditIndex].Data.ToList());
                             break;
                         case StepType.Message:
-                            StepData = new Job.StepMessage(JobInfo.Body.Bodies[StepEditIndex].Data);
+                            StepData = new Job.StepMessage(JobInfo.Body.Bodies[StepEditIndex].Data.ToList());
                             break;
                         case StepType.None:
                             break;
@@ -636,9 +635,9 @@ namespace MelviRex
             JobInfo.Body.Bodies = Swap(JobInfo.Body.Bodies, fromIndex, toIndex).ToList();
             
             var items = new List<StepListItem>();
-            // The grid is rebuilt from Header.StepCount, which is set when the job is loaded or
-            // saved.
-            for (var i = 0; i < JobInfo.Header.StepCount; i++)
+            // The grid is rebuilt from the step list itself, which new, copied and deleted steps
+            // have changed since the job was loaded.
+            for (var i = 0; i < JobInfo.Body.Headers.Count; i++)
             {
                 items.Add(new StepListItem
                 {
@@ -651,6 +650,223 @@ namespace MelviRex
             gcStepMgr.RefreshDataSource();
             // The focus follows the moved step to its new row.
             gvStepMgr.FocusedRowHandle = toIndex;
+        }
+
+        private void btStepNew_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt)
+                return;
+
+            // The new step is built in its editor and joins the job only on the editor's Save.
+            switch (bt.Name)
+            {
+                case "btNewFastening":
+                    StepInfo = new Job.StepHeader(StepType.Fastening, "Fastening");
+                    StepData = new Job.StepFastening();
+                    // It starts with one position being added, left out of the total until applied.
+                    ((Job.StepFastening) StepData).PosList.Add(new Job.Pos());
+                    TempPos = true;
+                    break;
+                case "btNewInput":
+                    StepInfo = new Job.StepHeader(StepType.Input, "Input");
+                    StepData = new Job.StepInput();
+                    break;
+                case "btNewOutput":
+                    StepInfo = new Job.StepHeader(StepType.Output, "Output");
+                    StepData = new Job.StepOutput();
+                    break;
+                case "btNewDelay":
+                    StepInfo = new Job.StepHeader(StepType.Delay, "Delay");
+                    StepData = new Job.StepDelay();
+                    break;
+                case "btNewMessage":
+                    StepInfo = new Job.StepHeader(StepType.Message, "Message");
+                    StepData = new Job.StepMessage();
+                    break;
+                default:
+                    return;
+            }
+
+            NewStep = true;
+            PosEditIndex = 0;
+            UpdateStep(StepInfo, StepData);
+        }
+
+        private void btStepConfirm_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt)
+                return;
+
+            // Cancel goes back and leaves the job as it was; the editor worked on copies.
+            if (bt.Name.StartsWith("btStepCancel"))
+            {
+                NewStep = false;
+                navFrame.SelectedPage = navPageStepMgr;
+                return;
+            }
+
+            try
+            {
+                switch (bt.Name)
+                {
+                    case "btStepSaveFasten":
+                        var fastening = (Job.StepFastening) StepData;
+                        StepInfo.Name = tbStepNameFasten.Text;
+                        fastening.StateNonSeq = toggleNonSeq.IsOn;
+                        // A temp position that was never applied is not part of the step.
+                        if (TempPos)
+                            fastening.PosList.RemoveAt(fastening.PosList.Count - 1);
+                        TempPos = false;
+                        fastening.ScrewCount = fastening.PosList.Count;
+                        break;
+                    case "btStepSaveInput":
+                        var input = (Job.StepInput) StepData;
+                        StepInfo.Name = tbStepNameInput.Text;
+                        input.Type = (InputType) gInputType.SelectedIndex;
+                        // An assigned Input i+1 sets bit i of Value.
+                        input.Value = ((List<InputOutputListItem>) gcInput.DataSource)
+                            .Select((x, i) => x.Assign is true ? 1 << i : 0).Sum();
+                        break;
+                    case "btStepSaveOutput":
+                        var output = (Job.StepOutput) StepData;
+                        StepInfo.Name = tbStepNameOutput.Text;
+                        output.Time = (int) spinOutputTime.Value;
+                        output.Type = ((List<InputOutputListItem>) gcOutput.DataSource)
+                            .Select(x => (OutputType) repOutAssign.Items.IndexOf(x.Assign)).ToList();
+                        break;
+                    case "btStepSaveDelay":
+                        var delay = (Job.StepDelay) StepData;
+                        StepInfo.Name = tbStepNameDelay.Text;
+                        delay.Type = (DelayType) cbDelayType.SelectedIndex;
+                        delay.Time = (int) spinDelayTime.Value;
+                        delay.Barcode = tbDelayBarcode.Text;
+                        delay.Start = (int) spinDelayStart.Value;
+                        delay.End = (int) spinDelayEnd.Value;
+                        break;
+                    case "btStepSaveMessage":
+                        var message = (Job.StepMessage) StepData;
+                        StepInfo.Name = tbStepNameMessage.Text;
+                        message.StateTextMsg = cbIsTextMsg.Checked;
+                        message.StateImageMsg = cbIsImgMsg.Checked;
+                        message.TextMsg = new List<string> { tbTextMsg1.Text, tbTextMsg2.Text, tbTextMsg3.Text };
+                        message.ImgMsg = tbImgMsg.Text;
+                        break;
+                    default:
+                        return;
+                }
+
+                var steps = (List<StepListItem>) gcStepMgr.DataSource;
+                if (NewStep)
+                {
+                    JobInfo.Body.Headers.Add(StepInfo);
+                    JobInfo.Body.Bodies.Add(StepData);
+                    steps.Add(new StepListItem { Index = steps.Count + 1, Name = StepInfo.Name, Type = StepInfo.Type });
+                    NewStep = false;
+                }
+                else
+                {
+                    JobInfo.Body.Headers[StepEditIndex] = StepInfo;
+                    JobInfo.Body.Bodies[StepEditIndex] = StepData;
+                    steps[StepEditIndex].Name = StepInfo.Name;
+                }
+
+                gcStepMgr.RefreshDataSource();
+                navFrame.SelectedPage = navPageStepMgr;
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine($"{this}_btStepSave");
+                Console.WriteLine(exception.Message);
+            }
+        }
+
+        private void btPosItems_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt || StepData is not Job.StepFastening fastening)
+                return;
+
+            var list = fastening.PosList;
+            try
+            {
+                switch (bt.Name)
+                {
+                    case "btPosPrev":
+                        UpdatePos(list, PosEditIndex - 1);
+                        break;
+                    case "btPosNext":
+                        // Next past the last position adds a new one, temp until it is applied.
+                        if (PosEditIndex + 1 >= list.Count && !TempPos)
+                        {
+                            list.Add(new Job.Pos());
+                            TempPos = true;
+                        }
+
+                        UpdatePos(list, Math.Min(PosEditIndex + 1, list.Count - 1));
+                        break;
+                    case "btPosApply":
+                        var pos = list[PosEditIndex];
+                        pos.Value = new List<short> { (short) tbSavedCh1.Value, (short) tbSavedCh2.Value, (short) tbSavedCh3.Value, (short) tbSavedCh4.Value };
+                        pos.AreaTol = new List<ushort> { (ushort) tbZoneCh1.Value, (ushort) tbZoneCh2.Value, (ushort) tbZoneCh3.Value, (ushort) tbZoneCh4.Value };
+                        pos.OkTol = new List<ushort> { (ushort) tbOkCh1.Value, (ushort) tbOkCh2.Value, (ushort) tbOkCh3.Value, (ushort) tbOkCh4.Value };
+                        // Time keeps UpdatePos's order: 0 minimum, 1 maximum, 2 fastening time.
+                        pos.Time = new List<ushort> { (ushort) tbFastenMin.Value, (ushort) tbFastenMax.Value, (ushort) tbFastenTime.Value };
+                        pos.Preset = new List<ushort> { (ushort) tbTighteJob.Value, (ushort) tbRetightJob.Value };
+                        pos.PickUp = new List<bool> { cbPickUp1.Checked, cbPickUp2.Checked };
+                        pos.State = cbIsPosImg.Checked;
+                        pos.X = (ushort) spinPosX.Value;
+                        pos.Y = (ushort) spinPosY.Value;
+                        pos.SubDrv = rgFastenDriver.SelectedIndex == 1;
+                        // An applied temp position becomes one of the step's positions.
+                        if (PosEditIndex == list.Count - 1)
+                            TempPos = false;
+                        UpdatePos(list, PosEditIndex);
+                        break;
+                    case "btPosDelete":
+                        if (TempPos && PosEditIndex == list.Count - 1)
+                            TempPos = false;
+                        list.RemoveAt(PosEditIndex);
+                        if (list.Count == 0)
+                            spinPosIndex.Value = spinPosTotal.Value = 0;
+                        UpdatePos(list, Math.Min(PosEditIndex, list.Count - 1));
+                        break;
+                    case "btPosReset":
+                        UpdatePos(list, PosEditIndex);
+                        break;
+                }
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine($"{this}_btPosItems");
+                Console.WriteLine(exception.Message);
+            }
+        }
+
+        private void btFastenImgSel_Click(object sender, EventArgs e)
+        {
+            if (StepData is not Job.StepFastening fastening)
+                return;
+
+            using var form = new FormPosImage
+            {
+                FolderPath = Path.Combine(FolderPath, ImageName),
+                FileName = fastening.ImageName,
+                CircleColor = fastening.CircleColor,
+                CircleSize = fastening.CircleSize,
+                PosList = fastening.PosList.Select(x => new PosItem { State = x.State, X = x.X, Y = x.Y }).ToList()
+            };
+            form.ShowDialog(this);
+
+            fastening.ImageName = form.FileName;
+            fastening.CircleColor = form.CircleColor;
+            fastening.CircleSize = form.CircleSize;
+            for (var i = 0; i < fastening.PosList.Count; i++)
+            {
+                fastening.PosList[i].State = form.PosList[i].State;
+                fastening.PosList[i].X = (ushort) form.PosList[i].X;
+                fastening.PosList[i].Y = (ushort) form.PosList[i].Y;
+            }
+
+            UpdatePos(fastening.PosList, PosEditIndex);
         }
     }
 }

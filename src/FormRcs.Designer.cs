@@ -140,11 +140,11 @@ namespace MelviRex
                 colStepNo = MakeColumn("colStepNo", "No", "Index"),
                 colStepName = MakeColumn("colStepName", "Name", "Name"),
                 colStepType = MakeColumn("colStepType", "Type", "Type"));
-            btNewFastening = MakeButton("btNewFastening", "New fastening", null);
-            btNewInput = MakeButton("btNewInput", "New input", null);
-            btNewOutput = MakeButton("btNewOutput", "New output", null);
-            btNewDelay = MakeButton("btNewDelay", "New delay", null);
-            btNewMessage = MakeButton("btNewMessage", "New message", null);
+            btNewFastening = MakeButton("btNewFastening", "New fastening", btStepNew_Click);
+            btNewInput = MakeButton("btNewInput", "New input", btStepNew_Click);
+            btNewOutput = MakeButton("btNewOutput", "New output", btStepNew_Click);
+            btNewDelay = MakeButton("btNewDelay", "New delay", btStepNew_Click);
+            btNewMessage = MakeButton("btNewMessage", "New message", btStepNew_Click);
             btStepEdit = MakeButton("btStepEdit", "Edit", btStepItems_Click);
             btStepCopy = MakeButton("btStepCopy", "Copy", btStepItems_Click);
             btStepDelete = MakeButton("btStepDelete", "Delete", btStepItems_Click);
@@ -159,15 +159,15 @@ namespace MelviRex
 
             #region Step pages
             tbStepNameFasten = MakeText("tbStepNameFasten", maxLength: 32);
-            btStepSaveFasten = MakeButton("btStepSaveFasten", "Save", null);
-            btStepCancelFasten = MakeButton("btStepCancelFasten", "Cancel", null);
-            btPosPrev = MakeButton("btPosPrev", "Prev", null);
+            btStepSaveFasten = MakeButton("btStepSaveFasten", "Save", btStepConfirm_Click);
+            btStepCancelFasten = MakeButton("btStepCancelFasten", "Cancel", btStepConfirm_Click);
+            btPosPrev = MakeButton("btPosPrev", "Prev", btPosItems_Click);
             spinPosIndex = MakeSpin("spinPosIndex");
             spinPosTotal = MakeSpin("spinPosTotal");
-            btPosNext = MakeButton("btPosNext", "Next", null);
-            btPosApply = MakeButton("btPosApply", "Apply", null);
-            btPosDelete = MakeButton("btPosDelete", "Delete", null);
-            btPosReset = MakeButton("btPosReset", "Reset", null);
+            btPosNext = MakeButton("btPosNext", "Next", btPosItems_Click);
+            btPosApply = MakeButton("btPosApply", "Apply", btPosItems_Click);
+            btPosDelete = MakeButton("btPosDelete", "Delete", btPosItems_Click);
+            btPosReset = MakeButton("btPosReset", "Reset", btPosItems_Click);
             tbSavedCh1 = MakeSpin("tbSavedCh1");
             tbSavedCh2 = MakeSpin("tbSavedCh2");
             tbSavedCh3 = MakeSpin("tbSavedCh3");
@@ -192,7 +192,7 @@ namespace MelviRex
             cbIsPosImg = MakeCheck("cbIsPosImg", "On image");
             spinPosX = MakeSpin("spinPosX");
             spinPosY = MakeSpin("spinPosY");
-            btFastenImgSel = MakeButton("btFastenImgSel", "Position image", null);
+            btFastenImgSel = MakeButton("btFastenImgSel", "Position image", btFastenImgSel_Click);
             navPageStepFastening = MakePage("navPageStepFastening", "Fastening step",
                 MakeRow("Step name", tbStepNameFasten, btStepSaveFasten, btStepCancelFasten),
                 MakeRow("Position", btPosPrev, spinPosIndex, "of", spinPosTotal, btPosNext, btPosApply, btPosDelete, btPosReset),
@@ -210,8 +210,8 @@ namespace MelviRex
                 colInputNo = MakeColumn("colInputNo", "No", "No", allowEdit: false),
                 colInputFunction = MakeColumn("colInputFunction", "Function", "Function", allowEdit: false),
                 colInputAssign = MakeColumn("colInputAssign", "Assign", "Assign", repInputAssign = new RepositoryItemCheckEdit()));
-            btStepSaveInput = MakeButton("btStepSaveInput", "Save", null);
-            btStepCancelInput = MakeButton("btStepCancelInput", "Cancel", null);
+            btStepSaveInput = MakeButton("btStepSaveInput", "Save", btStepConfirm_Click);
+            btStepCancelInput = MakeButton("btStepCancelInput", "Cancel", btStepConfirm_Click);
             navPageStepInput = MakePage("navPageStepInput", "Input step",
                 MakeRow("Step name", tbStepNameInput, btStepSaveInput, btStepCancelInput),
                 MakeRow("Type", gInputType), gcInput);
@@ -224,8 +224,8 @@ namespace MelviRex
                 colOutNo = MakeColumn("colOutNo", "No", "No", allowEdit: false),
                 colOutFunction = MakeColumn("colOutFunction", "Function", "Function", allowEdit: false),
                 colOutAssign = MakeColumn("colOutAssign", "Type", "Assign", repOutAssign));
-            btStepSaveOutput = MakeButton("btStepSaveOutput", "Save", null);
-            btStepCancelOutput = MakeButton("btStepCancelOutput", "Cancel", null);
+            btStepSaveOutput = MakeButton("btStepSaveOutput", "Save", btStepConfirm_Click);
+            btStepCancelOutput = MakeButton("btStepCancelOutput", "Cancel", btStepConfirm_Click);
             navPageStepOutput = MakePage("navPageStepOutput", "Output step",
                 MakeRow("Step name", tbStepNameOutput, btStepSaveOutput, btStepCancelOutput),
                 MakeRow("Time", spinOutputTime), gcOutput);
@@ -236,8 +236,8 @@ namespace MelviRex
             tbDelayBarcode = MakeText("tbDelayBarcode", maxLength: 32);
             spinDelayStart = MakeSpin("spinDelayStart");
             spinDelayEnd = MakeSpin("spinDelayEnd");
-            btStepSaveDelay = MakeButton("btStepSaveDelay", "Save", null);
-            btStepCancelDelay = MakeButton("btStepCancelDelay", "Cancel", null);
+            btStepSaveDelay = MakeButton("btStepSaveDelay", "Save", btStepConfirm_Click);
+            btStepCancelDelay = MakeButton("btStepCancelDelay", "Cancel", btStepConfirm_Click);
             navPageStepDelay = MakePage("navPageStepDelay", "Delay step",
                 MakeRow("Step name", tbStepNameDelay, btStepSaveDelay, btStepCancelDelay),
                 MakeRow("Type", cbDelayType, "Time", spinDelayTime),
@@ -250,8 +250,8 @@ namespace MelviRex
             tbTextMsg3 = MakeText("tbTextMsg3", maxLength: 32);
             cbIsImgMsg = MakeCheck("cbIsImgMsg", "Image message");
             tbImgMsg = new ButtonEdit { Name = "tbImgMsg", Properties = { MaxLength = 32 } };
-            btStepSaveMessage = MakeButton("btStepSaveMessage", "Save", null);
-            btStepCancelMessage = MakeButton("btStepCancelMessage", "Cancel", null);
+            btStepSaveMessage = MakeButton("btStepSaveMessage", "Save", btStepConfirm_Click);
+            btStepCancelMessage = MakeButton("btStepCancelMessage", "Cancel", btStepConfirm_Click);
             navPageStepMessage = MakePage("navPageStepMessage", "Message step",
                 MakeRow("Step name", tbStepNameMessage, btStepSaveMessage, btStepCancelMessage),
                 MakeRow(cbIsTextMsg, tbTextMsg1, tbTextMsg2, tbTextMsg3),

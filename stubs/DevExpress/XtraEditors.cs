@@ -203,14 +203,13 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
-    /// Items are ticked with a click; ItemCheck reports the state the item takes. The first item
+    /// ItemCheck reports the state the item takes. The first item
     /// added is selected, so SelectedIndex starts at 0 once there are items.
     /// </summary>
     public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
         public CheckedListBoxControl()
         {
-            CheckOnClick = true;
             Items = new CheckedListBoxItemCollection(this);
         }
 

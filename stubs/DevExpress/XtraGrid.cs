@@ -51,10 +51,11 @@ namespace DevExpress.XtraGrid
                         Columns.Add(CreateColumn(column, MainView.OptionsBehavior.Editable));
                 if (value == _dataSource) return;
                 _dataSource = value;
-                // Unbinding first keeps the focused row of the old list from pointing past the
-                // end of the new one.
-                Binding.DataSource = null;
+                // The rows are bound anew, so the columns find the new list's fields and the
+                // focused row of the old list can't point past the end of the new one.
+                base.DataSource = null;
                 Binding.DataSource = value;
+                base.DataSource = Binding;
             }
         }
 

@@ -74,6 +74,32 @@ namespace MelviRex.Tests
             timer.Start();
         });
 
+        /// <summary>
+        /// Answers the next folder dialog with OK on the given folder, as a user picking it. The
+        /// dialog's form keeps its FolderBrowserDialog in a field, which gets the path.
+        /// </summary>
+        public void AnswerFolder(string path) => Ui(() =>
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (_, _) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form == Form) continue;
+                    for (var type = form.GetType(); type != null; type = type.BaseType)
+                        foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            if (!typeof(CommonDialog).IsAssignableFrom(field.FieldType) || field.GetValue(form) is not FolderBrowserDialog dialog) continue;
+                            timer.Stop();
+                            dialog.SelectedPath = path;
+                            form.DialogResult = DialogResult.OK;
+                            return;
+                        }
+                }
+            };
+            timer.Start();
+        });
+
         public void Dispose()
         {
             Ui(() => Form.Close());
