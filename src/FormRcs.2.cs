@@ -868,5 +868,77 @@ namespace MelviRex
 
             UpdatePos(fastening.PosList, PosEditIndex);
         }
+
+        private void btSetItems_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt)
+                return;
+
+            // The settings pages by category, in the order Prev and Next go through them.
+            var pages = new[]
+            {
+                new[] { navSetPageOper12, navSetPageOper345 }, new[] { navSetPageEnc12 }, new[] { navSetPageInput },
+                new[] { navSetPageOutput }, new[] { navSetPageNet1, navSetPageNet2 }, new[] { navSetPageOther }
+            };
+            var categories = new[] { "btSetOperation", "btSetEncoder", "btSetInput", "btSetOutput", "btSetNetwork", "btSetOther" };
+
+            switch (bt.Name)
+            {
+                case "btSetPrev":
+                    if (SetSubIndex > 0)
+                        SetSubIndex--;
+                    else if (SetIndex > 0)
+                        SetSubIndex = pages[--SetIndex].Length - 1;
+                    break;
+                case "btSetNext":
+                    if (SetSubIndex < pages[SetIndex].Length - 1)
+                        SetSubIndex++;
+                    else if (SetIndex < pages.Length - 1)
+                    {
+                        SetIndex++;
+                        SetSubIndex = 0;
+                    }
+                    break;
+                default:
+                    SetIndex = Array.IndexOf(categories, bt.Name);
+                    SetSubIndex = 0;
+                    break;
+            }
+
+            navSetFrame.SelectedPage = pages[SetIndex][SetSubIndex];
+        }
+
+        private void btSetConfirm_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt)
+                return;
+
+            switch (bt.Name)
+            {
+                case "btSetSave":
+                    try
+                    {
+                        // A field ChangeSet can't parse throws before anything is written, and
+                        // the page stays.
+                        ChangeSet();
+                        File.WriteAllBytes(Path.Combine(FolderPath, "valberaSetting.bin"), Setting.Data.ToArray());
+                        EditState = false;
+                        navFrame.SelectedPage = navPageJobMgr;
+                    }
+                    catch (Exception exception)
+                    {
+                        Console.WriteLine($"{this}_btSetSave");
+                        Console.WriteLine(exception.Message);
+                    }
+
+                    break;
+
+                case "btSetCancel":
+                    // The edits live only in Setting, which the next Setting reads anew.
+                    EditState = false;
+                    navFrame.SelectedPage = navPageJobMgr;
+                    break;
+            }
+        }
     }
 }

@@ -283,7 +283,7 @@ namespace MelviRex
             Setting.ChAreaZoneTolerance = new[] { (int)setEnc5.Value, (int)setEnc6.Value, (int)setEnc7.Value, (int)setEnc8.Value };
             Setting.ChOkZoneTolerance = new[] { (int)setEnc9.Value, (int)setEnc10.Value, (int)setEnc11.Value, (int)setEnc12.Value };
             Setting.PickUpState = new[,] { { setEnc13.Checked, setEnc14.Checked }, { setEnc15.Checked, setEnc16.Checked } };
-            Setting.PickUpValue = new[, ,] { { { (int)setEnc17.Value, (int)setEnc18.Value }, { (int)setEnc21.Value, (int)setEnc22.Value } }, { { (int)setEnc19.Value, (int)setEnc20.Value }, { (int)setEnc23.Value, (int)setEnc24.Value } } };
+            Setting.PickUpValue = new[, ,] { { { (int)setEnc17.Value, (int)setEnc21.Value }, { (int)setEnc18.Value, (int)setEnc22.Value } }, { { (int)setEnc19.Value, (int)setEnc23.Value }, { (int)setEnc20.Value, (int)setEnc24.Value } } };
             // Each '-' separated part must parse as an int, or int.Parse throws and the settings
             // after this line are not changed. RestPos on line 321 follows the same rule.
             Setting.ZeroPointValue = setEnc25.Text.Split('-').Select(int.Parse).ToArray();
@@ -329,9 +329,8 @@ namespace MelviRex
             // Reads the grid's bound list directly, so edits made in the barcode grid are
             // included. The list must still be the List<BarcodeItem> set in UpdateSet.
             Setting.Barcode = new List<string>(list_b.Select(x => x.Barcode));
-            // The job is written back as shown, one-based. It is not reduced by the 1 that
-            // UpdateSet adds.
-            Setting.BarNo = new List<int>(list_b.Select(x => x.Job));
+            // The job is shown one-based, so the 1 that UpdateSet adds is taken off again.
+            Setting.BarNo = new List<int>(list_b.Select(x => x.Job - 1));
             Setting.BarStart = new List<int>(list_b.Select(x => x.Start));
             Setting.BarEnd = new List<int>(list_b.Select(x => x.End));
             // 其他设置

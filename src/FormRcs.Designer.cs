@@ -259,16 +259,16 @@ namespace MelviRex
             #endregion
 
             #region Settings
-            btSetOperation = MakeButton("btSetOperation", "Operation", null);
-            btSetEncoder = MakeButton("btSetEncoder", "Encoder", null);
-            btSetInput = MakeButton("btSetInput", "Input", null);
-            btSetOutput = MakeButton("btSetOutput", "Output", null);
-            btSetNetwork = MakeButton("btSetNetwork", "Network", null);
-            btSetOther = MakeButton("btSetOther", "Other", null);
-            btSetPrev = MakeButton("btSetPrev", "Prev", null);
-            btSetNext = MakeButton("btSetNext", "Next", null);
-            btSetSave = MakeButton("btSetSave", "Save", null);
-            btSetCancel = MakeButton("btSetCancel", "Cancel", null);
+            btSetOperation = MakeButton("btSetOperation", "Operation", btSetItems_Click);
+            btSetEncoder = MakeButton("btSetEncoder", "Encoder", btSetItems_Click);
+            btSetInput = MakeButton("btSetInput", "Input", btSetItems_Click);
+            btSetOutput = MakeButton("btSetOutput", "Output", btSetItems_Click);
+            btSetNetwork = MakeButton("btSetNetwork", "Network", btSetItems_Click);
+            btSetOther = MakeButton("btSetOther", "Other", btSetItems_Click);
+            btSetPrev = MakeButton("btSetPrev", "Prev", btSetItems_Click);
+            btSetNext = MakeButton("btSetNext", "Next", btSetItems_Click);
+            btSetSave = MakeButton("btSetSave", "Save", btSetConfirm_Click);
+            btSetCancel = MakeButton("btSetCancel", "Cancel", btSetConfirm_Click);
             btSetLoadDevice = MakeButton("btSetLoadDevice", "Load from device", null);
             btSetSaveDevice = MakeButton("btSetSaveDevice", "Save to device", null);
             btSetLoadDevice.Enabled = false;

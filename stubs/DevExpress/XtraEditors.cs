@@ -121,6 +121,17 @@ namespace DevExpress.XtraEditors
             Maximum = int.MaxValue;
             Width = 100;
         }
+
+        /// <summary>
+        /// Mono keeps its "text set by code" flag up when the code sets the text already shown,
+        /// and then takes the user's next edit for the code's; the flag is cleared here.
+        /// </summary>
+        protected override void UpdateEditText()
+        {
+            var text = Text;
+            base.UpdateEditText();
+            if (Text == text) ChangingText = false;
+        }
     }
 
     public class CheckEdit : CheckBox
