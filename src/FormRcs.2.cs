@@ -940,5 +940,35 @@ namespace MelviRex
                     break;
             }
         }
+
+        private void btSetDevice_Click(object sender, EventArgs e)
+        {
+            if (sender is not SimpleButton bt)
+                return;
+
+            try
+            {
+                switch (bt.Name)
+                {
+                    case "btSetLoadDevice":
+                        // A reply counts its bytes in one byte, so the block is read in pieces of
+                        // 120 words; each reply reaches SetValues and UpdateSet in OnDataReceived.
+                        for (var i = 0; i < SetInfo.WordCount; i += 120)
+                            TcpMgr.GetValue(SetInfo.BaseAddress + i, Math.Min(120, SetInfo.WordCount - i));
+                        break;
+
+                    case "btSetSaveDevice":
+                        ChangeSet();
+                        for (var i = 0; i < SetInfo.WordCount; i++)
+                            TcpMgr.AddValue(SetInfo.BaseAddress + i, Setting.Data[i * 2 + 1] << 8 | Setting.Data[i * 2]);
+                        break;
+                }
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine($"{this}_btSetDevice");
+                Console.WriteLine(exception.Message);
+            }
+        }
     }
 }

@@ -269,8 +269,8 @@ namespace MelviRex
             btSetNext = MakeButton("btSetNext", "Next", btSetItems_Click);
             btSetSave = MakeButton("btSetSave", "Save", btSetConfirm_Click);
             btSetCancel = MakeButton("btSetCancel", "Cancel", btSetConfirm_Click);
-            btSetLoadDevice = MakeButton("btSetLoadDevice", "Load from device", null);
-            btSetSaveDevice = MakeButton("btSetSaveDevice", "Save to device", null);
+            btSetLoadDevice = MakeButton("btSetLoadDevice", "Load from device", btSetDevice_Click);
+            btSetSaveDevice = MakeButton("btSetSaveDevice", "Save to device", btSetDevice_Click);
             btSetLoadDevice.Enabled = false;
             btSetSaveDevice.Enabled = false;
 

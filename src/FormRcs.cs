@@ -386,7 +386,9 @@ namespace MelviRex
             TcpMgr = new TcpManager
             {
                 MsgConnectionChanged = OnConnectionChanged,
-                MsgReceived = OnDataReceived
+                MsgReceived = OnDataReceived,
+                // A refused connect reports only an error, so the state is shown again for a retry.
+                MsgError = _ => OnConnectionChanged(TcpMgr.IsConnect)
             };
 
             // The title uses the assembly version as Major.Minor.Build.MinorRevision, e.g.

@@ -1,5 +1,6 @@
 // Stand-in for the DevExpress grid, which no registry here serves: a DataGridView bound through
 // a BindingSource to the rows of DataSource, with one column per GridColumn of its view.
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -29,6 +30,13 @@ namespace DevExpress.XtraGrid
             CurrentCellDirtyStateChanged += (_, _) =>
             {
                 if (IsCurrentCellDirty && !(CurrentCell is DataGridViewTextBoxCell)) CommitEdit(DataGridViewDataErrorContexts.Commit);
+            };
+            // An enum shows its name, or its number where the value has no name.
+            CellFormatting += (_, e) =>
+            {
+                if (!(e.Value is Enum)) return;
+                e.Value = e.Value.ToString();
+                e.FormattingApplied = true;
             };
             // A value that a cell can't show or parse is left as it was, without a dialog.
             DataError += (_, e) => e.ThrowException = false;
