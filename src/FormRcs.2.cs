@@ -76,8 +76,8 @@ namespace MelviRex
                     {
                         using var f = new FileStream(fi, FileMode.Create);
                         using var bw = new BinaryWriter(f);
-                        var data = new SetInfo();
-                        bw.Write(data.Data.ToArray());
+                        Setting = new SetInfo();
+                        bw.Write(Setting.Data.ToArray());
                     }
                     else
                     {
@@ -598,6 +598,8 @@ namespace MelviRex
                     JobInfo.Body.Bodies.RemoveAt(stepIndex);
                     var list = gcStepMgr.DataSource as List<StepListItem>;
                     list?.RemoveAt(stepIndex);
+                    for (var i = 0; i < list?.Count; i++)
+                        list[i].Index = i + 1;
                     gcStepMgr.DataSource = list;
                     gcStepMgr.RefreshDataSource();
                     break;

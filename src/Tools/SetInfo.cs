@@ -185,7 +185,8 @@ namespace MelviRex.Tools
 
         public List<string> Barcode
         {
-            get => Enumerable.Range(0, BarcodeCount).Select(i => Text(BarcodeWord + i * 16)).ToList();
+            // UpdateSet reads the whole list once a row, so it is decoded again only after a write.
+            get => new List<string>(_barcode ??= Enumerable.Range(0, BarcodeCount).Select(i => Text(BarcodeWord + i * 16)).ToList());
             set
             {
                 for (var i = 0; i < BarcodeCount; i++) SetText(BarcodeWord + i * 16, value[i]);
@@ -217,17 +218,25 @@ namespace MelviRex.Tools
         public string Password { get => Text(PasswordWord); set => SetText(PasswordWord, value); }
         #endregion
 
+        private List<string> _barcode;
+
         private int Word(int word) => Data[word * 2 + 1] << 8 | Data[word * 2];
 
         private void SetWord(int word, int value)
         {
+            _barcode = null;
             Data[word * 2 + 1] = (byte)((value >> 8) & 0xFF);
             Data[word * 2] = (byte)(value & 0xFF);
         }
 
         private void SetFlag(int word, bool value) => SetWord(word, value ? 1 : 0);
 
-        private int[] Words(int word, int count) => Enumerable.Range(word, count).Select(Word).ToArray();
+        private int[] Words(int word, int count)
+        {
+            var result = new int[count];
+            for (var i = 0; i < count; i++) result[i] = Word(word + i);
+            return result;
+        }
 
         private void SetWords(int word, IReadOnlyList<int> values)
         {
@@ -237,10 +246,11 @@ namespace MelviRex.Tools
         /// <summary>
         /// A 32-byte ASCII field; zero bytes pad it and are dropped when read.
         /// </summary>
-        private string Text(int word) => Encoding.ASCII.GetString(Data.Skip(word * 2).Take(32).ToArray()).Replace("\0", "");
+        private string Text(int word) => Encoding.ASCII.GetString(Data.GetRange(word * 2, 32).ToArray()).Replace("\0", "");
 
         private void SetText(int word, string value)
         {
+            _barcode = null;
             var bytes = Encoding.ASCII.GetBytes(value ?? "");
             for (var i = 0; i < 32; i++) Data[word * 2 + i] = i < bytes.Length ? bytes[i] : (byte)0;
         }

@@ -141,8 +141,8 @@ namespace MelviRex.Tools
                 (byte) (value & 0xFF)
             };
 
-            // should raise priority
-            _sendQue?.Insert(0, new PacketStruct(addr, packet));
+            // should raise priority, but stay behind a request already sent, whose reply is due
+            _sendQue?.Insert(_sendQue.Count > 0 && _sendQue[0].IsActive ? 1 : 0, new PacketStruct(addr, packet));
         }
 
         /// <summary>
@@ -246,16 +246,15 @@ namespace MelviRex.Tools
             
             // The reply is reported against the head request's address, or against 0 when the
             // queue is empty.
-            MsgReceived?.Invoke(cmd, _sendQue?.Count > 0 ? _sendQue[0].Address : 0, array.Skip(8).Take(size).ToArray());
+            var addr = _sendQue?.Count > 0 ? _sendQue[0].Address : 0;
 
             // Graph replies leave the head in place, so that request stays pending and goes
-            // through the retry path.
-            if (cmd == Command.Graph || _sendQue == null) return;
-            
-            if (_sendQue.Count <= 0) return;
-            
-            // first one is completed, remove command
-            _sendQue.RemoveAt(0);
+            // through the retry path. Any other head is completed before its reply is handed on,
+            // so the time the handler takes is not counted against it as a lost reply.
+            if (cmd != Command.Graph && _sendQue?.Count > 0)
+                _sendQue.RemoveAt(0);
+
+            MsgReceived?.Invoke(cmd, addr, array.Skip(8).Take(size).ToArray());
         }
 
         private void Session_Error(object sender, ErrorEventArgs e)

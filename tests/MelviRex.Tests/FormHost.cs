@@ -9,25 +9,37 @@ using Xunit;
 namespace MelviRex.Tests
 {
     /// <summary>
-    /// Runs a FormRcs on its own UI thread, as Program.Main does, and reaches its controls and
-    /// private state by name.
+    /// Shows a FormRcs on the tests' one UI thread, which runs a message loop as Program.Main
+    /// does, and reaches its controls and private state by name.
     /// </summary>
     public sealed class FormHost : IDisposable
     {
-        private readonly Thread _thread;
+        // One UI thread for every host: Mono's Windows Forms copes badly with a new one per test.
+        private static readonly Control Pump = StartPump();
 
         public FormHost()
         {
-            var ready = new ManualResetEventSlim();
-            _thread = new Thread(() =>
+            Pump.Invoke((Action)(() =>
             {
                 Form = new FormRcs();
-                Form.Load += (_, _) => ready.Set();
-                Application.Run(Form);
-            });
-            _thread.SetApartmentState(ApartmentState.STA);
-            _thread.Start();
-            ready.Wait(TimeSpan.FromSeconds(30));
+                Form.Show();
+            }));
+        }
+
+        private static Control StartPump()
+        {
+            var pump = new Control();
+            var ready = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                _ = pump.Handle;
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.Wait();
+            return pump;
         }
 
         public FormRcs Form { get; private set; }
@@ -100,10 +112,6 @@ namespace MelviRex.Tests
             timer.Start();
         });
 
-        public void Dispose()
-        {
-            Ui(() => Form.Close());
-            _thread.Join(TimeSpan.FromSeconds(10));
-        }
+        public void Dispose() => Ui(() => Form.Close());
     }
 }

@@ -13,7 +13,8 @@ namespace MelviRex.Tests
             using var host = new FormHost();
             host.Ui(() =>
             {
-                Assert.Matches(@"^VALBERATouch remote software v\d+\.\d+\.\d+\.\d+$", host.Form.Text);
+                var version = typeof(FormRcs).Assembly.GetName().Version;
+                Assert.EndsWith($" v{version.Major}.{version.Minor}.{version.Build}.{version.MinorRevision}", host.Form.Text);
                 Assert.Same(host.Get<NavigationPage>("navPageEmpty"), host.Get<NavigationFrame>("navFrame").SelectedPage);
                 Assert.True(host.Get<BarButtonItem>("rbbConnect").Enabled);
                 Assert.True(host.Get<BarButtonItem>("rbbSetFolder").Enabled);
