@@ -457,8 +457,9 @@ namespace MelviRex
                 btSetLoadDevice.Enabled = state;
                 
                 // On disconnect the operator is moved off live pages. With no folder chosen only
-                // the empty page is shown; otherwise the job manager, which works from files.
-                if (!state)
+                // the empty page is shown; otherwise the job manager, which works from files. A job
+                // or settings edit keeps its page, so its Save and Cancel stay in reach.
+                if (!state && ((object)navFrame.SelectedPage == navPageOperation || (object)navFrame.SelectedPage == navPageEventMor))
                 {
                     if(string.IsNullOrWhiteSpace(FolderPath)) navFrame.SelectedPage = navPageEmpty;
                     else navFrame.SelectedPage = navPageJobMgr;                    

@@ -193,7 +193,7 @@ namespace MelviRex.Tests
         private List<EventResult> Events => _host.Ui(() => (List<EventResult>)_host.Get<GridControl>("gcResult").DataSource ?? new List<EventResult>());
 
         [Fact]
-        public void ConnectRetriesAfterRefusalAndPeerCloseLeavesLivePage()
+        public void ConnectRetriesAfterRefusalAndPeerCloseLeavesOnlyLivePages()
         {
             var gone = new TcpListener(IPAddress.Loopback, 0);
             gone.Start();
@@ -212,6 +212,22 @@ namespace MelviRex.Tests
             Wait(() => Caption == "Connect", "peer close");
             Assert.DoesNotContain(true, LiveEnabled);
             Assert.Equal("navPageEmpty", Page);
+
+            // A settings edit keeps its page through a close, and its Save still writes the file.
+            Directory.CreateDirectory(_dir);
+            _host.AnswerFolder(_dir);
+            Ribbon("rbbSetFolder");
+            Ribbon("rbbSetting");
+            using (var station = new ModbusPeer())
+            {
+                Assert.Equal("Connecting", Press(station.Port));
+                Wait(() => Caption == "Disconnect", "second connect");
+                _host.Ui(() => _host.Get<SpinEdit>("setOper6").Value = 9);
+            }
+            Wait(() => Caption == "Connect", "second peer close");
+            Assert.Equal("navPageSetting", Page);
+            Click("btSetSave");
+            Assert.Equal(("navPageJobMgr", 9), (Page, new SetInfo(File.ReadAllBytes(Path.Combine(_dir, "valberaSetting.bin"))).DefaultJobNo));
         }
 
         [Fact]
