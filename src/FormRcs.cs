@@ -388,7 +388,9 @@ namespace MelviRex
                 MsgConnectionChanged = OnConnectionChanged,
                 MsgReceived = OnDataReceived,
                 // A refused connect reports only an error, so the state is shown again for a retry.
-                MsgError = _ => OnConnectionChanged(TcpMgr.IsConnect)
+                // The state is read on the UI thread: read on the error's thread it can be older
+                // than a close shown meanwhile, and would show "Disconnect" again.
+                MsgError = _ => Invoke(new Action(() => OnConnectionChanged(TcpMgr.IsConnect)))
             };
 
             // The title uses the assembly version as Major.Minor.Build.MinorRevision, e.g.

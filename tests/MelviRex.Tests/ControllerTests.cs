@@ -228,6 +228,18 @@ namespace MelviRex.Tests
             Assert.Equal("navPageSetting", Page);
             Click("btSetSave");
             Assert.Equal(("navPageJobMgr", 9), (Page, new SetInfo(File.ReadAllBytes(Path.Combine(_dir, "valberaSetting.bin"))).DefaultJobNo));
+
+            // An error reported on another thread while a close is shown leaves "Connect" shown.
+            var manager = _host.Get<TcpManager>("TcpMgr");
+            manager.IsConnect = true;
+            _host.Ui(() =>
+            {
+                new Thread(() => manager.MsgError("interrupted")).Start();
+                Thread.Sleep(200);
+                manager.IsConnect = false;
+                manager.MsgConnectionChanged(false);
+            });
+            Assert.Equal("Connect", Caption);
         }
 
         [Fact]
