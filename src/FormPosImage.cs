@@ -107,10 +107,9 @@ namespace MelviRex
             // An unchecked position can't be placed.
             if (!PosList[index].State) return;
 
-            // Shifted by a quarter of the radius. With Medium (45) the offset is 11, so a click at
-            // (100,100) is stored as (89,111).
-            PosList[index].X = e.X - _size[CircleSize] / 4;
-            PosList[index].Y = e.Y + _size[CircleSize] / 4;
+            // The circle is drawn centred on the stored point, so the click itself is stored.
+            PosList[index].X = e.X;
+            PosList[index].Y = e.Y;
 
             UpdateCanvas(Path.Combine(FolderPath, FileName));
         }
@@ -173,14 +172,16 @@ namespace MelviRex
         }
 
         /// <summary>
-        /// Redraws the whole image every time. A missing file leaves the previous picture in place.
+        /// Redraws the whole image every time. A missing file, or one that doesn't decode, leaves
+        /// the previous picture in place.
         /// </summary>
         private void UpdateCanvas(string name)
         {
             // file not exist
             if (!File.Exists(name)) return;
 
-            var orgBmp = SKBitmap.Decode(name);
+            using var orgBmp = SKBitmap.Decode(name);
+            if (orgBmp == null) return;
             var imageInfo = new SKImageInfo(800, 480);
 
             // Create a drawing surface:   
@@ -202,8 +203,8 @@ namespace MelviRex
                         for (var i = 0; i < PosList.Count; i++)
                         {
                             var item = PosList[i];
-                            // The label is shifted by the same quarter-radius offset used when
-                            // placing, so the number sits roughly inside the circle.
+                            // The label is shifted by a quarter of the radius, so the number sits
+                            // roughly inside the circle.
                             var offset = _size[CircleSize] / 4;
 
                             // Unchecked positions are skipped, but keep their index, so the
@@ -224,9 +225,12 @@ namespace MelviRex
                     using (var mStream = new MemoryStream(data.ToArray()))
                     {
                         // A copy: a Bitmap read from a stream needs the stream for as long as
-                        // it lives, and this one is closed here.
-                        var bm = new Bitmap(new Bitmap(mStream, false));
+                        // it lives, and this one is closed here. The picture it replaces is freed.
+                        using var read = new Bitmap(mStream, false);
+                        var bm = new Bitmap(read);
+                        var old = picImage.Image;
                         picImage.Image = bm;
+                        old?.Dispose();
                     }
                 }
 

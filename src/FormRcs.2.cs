@@ -427,14 +427,11 @@ namespace MelviRex
                             return;
                     }
 
+                    // A failed save leaves the job's header as it was, so a retry still finds its file.
+                    var headerOld = JobInfo.Header.Data.ToList();
                     try
                     {
-                        // The file under the old name is deleted first, because the job is written
-                        // under the possibly new name. Otherwise a renamed job would leave its old
-                        // file behind.
                         var pathOld = Path.Combine(FolderPath, ProgramName, JobInfo.Header.Name) + ".job";
-                        if (File.Exists(pathOld))
-                            File.Delete(pathOld);
                         var path = Path.Combine(FolderPath, ProgramName, jobName) + ".job";
                         JobInfo.Header.JobNo = (int) spinJobIndex.Value;
                         // The step and screw counts are recomputed from the body, so the header
@@ -442,7 +439,7 @@ namespace MelviRex
                         JobInfo.Header.StepCount = JobInfo.Body.Headers.Count;
                         JobInfo.Header.ScrewCount = GetAllScrew(JobInfo);
                         JobInfo.Header.Name = jobName;
-                        using (var f = new FileStream(path, FileMode.Create))
+                        using (var f = new FileStream(path + ".tmp", FileMode.Create))
                         {
                             using (var bw = new BinaryWriter(f))
                             {
@@ -466,6 +463,13 @@ namespace MelviRex
                             }
                         }
 
+                        // The job is written in full before the file under the old name goes, so a
+                        // failed save loses nothing, and a renamed job leaves no old file behind.
+                        if (File.Exists(pathOld))
+                            File.Delete(pathOld);
+                        File.Delete(path);
+                        File.Move(path + ".tmp", path);
+
                         EditState = false;
                         gcJobMgr.DataSource = InitJobList();
                         gcJobMgr.RefreshDataSource();
@@ -473,8 +477,10 @@ namespace MelviRex
                     }
                     catch (Exception exception)
                     {
+                        JobInfo.Header.Data = headerOld;
                         Console.WriteLine($"{this}_btJobSave");
                         Console.WriteLine(exception.Message);
+                        MessageBox.Show(exception.Message, "Save");
                     }
 
                     break;

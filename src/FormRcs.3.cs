@@ -436,13 +436,13 @@ namespace MelviRex
                 };
                 // A zero first barcode byte means the event has no barcode, and result.barcode
                 // keeps its default. Otherwise all 31 values are cut to bytes and decoded as
-                // ASCII, and Trim removes the padding at both ends.
+                // ASCII; the zero bytes that pad it are dropped and Trim removes the spaces.
                 if (values[21] > 0)
                 {
                     var data = new byte[31];
                     for (var i = 0; i < data.Length; i++)
                         data[i] = (byte)values[21 + i];
-                    result.barcode = System.Text.Encoding.ASCII.GetString(data).Trim();
+                    result.barcode = System.Text.Encoding.ASCII.GetString(data).Replace("\0", "").Trim();
                 }
 
                 Invoke((EventHandler)((_, _) =>

@@ -64,10 +64,8 @@ namespace MelviRex.Tools
                 Data.AddRange(new byte[JobHeader.Size - Data.Count]);
             }
             Header = new JobHeader(Data.Take(JobHeader.Size).ToList());
-            // The body is empty here, but JobBody still expects `step` steps; with step above zero
-            // this throws, since each StepHeader is built from an empty list and reading its Type
-            // goes out of range.
-            Body = new JobBody(Data.Skip(JobHeader.Size).Take(Data.Count - JobHeader.Size).ToList(), Header.StepCount);
+            // The body is empty here, so it is parsed as no steps whatever `step` the header holds.
+            Body = new JobBody(Data.Skip(JobHeader.Size).Take(Data.Count - JobHeader.Size).ToList(), 0);
         }
 
         /// <summary>

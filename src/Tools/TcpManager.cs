@@ -119,10 +119,13 @@ namespace MelviRex.Tools
                 (byte)(count & 0xFF)
             };
 
-            // skip adding if already existed
-            if (_sendQue?.Find(x => x.Address == addr && x.Count == count) != null) return;
+            lock (_sendQue)
+            {
+                // skip adding if the same read is already queued
+                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == 0x03) != null) return;
 
-            _sendQue?.Add(new PacketStruct(addr, packet, count));
+                _sendQue?.Add(new PacketStruct(addr, packet, count));
+            }
         }
 
         /// <summary>
@@ -142,7 +145,7 @@ namespace MelviRex.Tools
             };
 
             // should raise priority, but stay behind a request already sent, whose reply is due
-            _sendQue?.Insert(_sendQue.Count > 0 && _sendQue[0].IsActive ? 1 : 0, new PacketStruct(addr, packet));
+            lock (_sendQue) _sendQue?.Insert(_sendQue.Count > 0 && _sendQue[0].IsActive ? 1 : 0, new PacketStruct(addr, packet));
         }
 
         /// <summary>
@@ -161,12 +164,12 @@ namespace MelviRex.Tools
                 (byte) (value & 0xFF)
             };
 
-            _sendQue?.Add(new PacketStruct(addr, packet));
+            lock (_sendQue) _sendQue?.Add(new PacketStruct(addr, packet));
         }
 
         /// <summary>
-        /// Function 0x04 (read input registers). Duplicates are skipped the same way as in
-        /// GetValue.
+        /// Function 0x04 (read input registers). A queued read of the same input registers is
+        /// skipped, as in GetValue.
         /// </summary>
         public void GetState(int addr, int count)
         {
@@ -180,17 +183,20 @@ namespace MelviRex.Tools
                 (byte)(count & 0xFF)
             };
 
-            // skip adding if already existed
-            if (_sendQue?.Find(x => x.Address == addr && x.Count == count) != null) return;
+            lock (_sendQue)
+            {
+                // skip adding if the same read is already queued
+                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == 0x04) != null) return;
 
-            _sendQue?.Add(new PacketStruct(addr, packet, count));
+                _sendQue?.Add(new PacketStruct(addr, packet, count));
+            }
         }
 
         private void Session_Connected(object sender, EventArgs e)
         {
             // Stale requests from an earlier connection are dropped before polling starts, so no
             // old head gets matched to new replies.
-            _sendQue?.Clear();
+            lock (_sendQue) _sendQue?.Clear();
             // Polls every 250 ms. Each tick either sends the head request or checks it for
             // timeout.
             ProcTimer?.Change(250, 250);
@@ -202,7 +208,7 @@ namespace MelviRex.Tools
         private void Session_Closed(object sender, EventArgs e)
         {
             IsConnect = false;
-            _sendQue?.Clear();
+            lock (_sendQue) _sendQue?.Clear();
 
             ProcTimer?.Change(Timeout.Infinite, Timeout.Infinite);
 
@@ -210,12 +216,13 @@ namespace MelviRex.Tools
         }
 
         /// <summary>
-        /// Byte 7 is the function code and bytes 4–5 are the frame length. The payload starts at
-        /// byte 8.
+        /// Byte 7 is the function code and bytes 4–5 the length of what follows byte 5. The payload
+        /// starts at byte 8. Data is the session's receive buffer; only Length bytes from Offset
+        /// are this reply.
         /// </summary>
         private void Session_DataReceived(object sender, DataEventArgs e)
         {
-            var array = e.Data;
+            var array = e.Data?.Skip(e.Offset).Take(e.Length).ToArray();
             if (array == null || array.Length < 9) return;
 
             var cmd = (Command)array[7];
@@ -240,19 +247,23 @@ namespace MelviRex.Tools
                     break;
             }
             
-            if (length > 0 && array.Length < length) return;
+            if (length > 0 && array.Length < length + 6) return;
 
-            if (size > 0 && array.Length < size) return;            
+            if (size > 0 && array.Length < size + 8) return;            
             
-            // The reply is reported against the head request's address, or against 0 when the
-            // queue is empty.
-            var addr = _sendQue?.Count > 0 ? _sendQue[0].Address : 0;
+            int addr;
+            lock (_sendQue)
+            {
+                // The reply is reported against the head request's address, or against 0 when the
+                // queue is empty.
+                addr = _sendQue?.Count > 0 ? _sendQue[0].Address : 0;
 
-            // Graph replies leave the head in place, so that request stays pending and goes
-            // through the retry path. Any other head is completed before its reply is handed on,
-            // so the time the handler takes is not counted against it as a lost reply.
-            if (cmd != Command.Graph && _sendQue?.Count > 0)
-                _sendQue.RemoveAt(0);
+                // Graph replies leave the head in place, so that request stays pending and goes
+                // through the retry path. Any other head is completed before its reply is handed on,
+                // so the time the handler takes is not counted against it as a lost reply.
+                if (cmd != Command.Graph && _sendQue?.Count > 0)
+                    _sendQue.RemoveAt(0);
+            }
 
             MsgReceived?.Invoke(cmd, addr, array.Skip(8).Take(size).ToArray());
         }
@@ -273,30 +284,37 @@ namespace MelviRex.Tools
             // no processing task while disconnected
             if (!IsConnect) return;
             
-            // no task to do
-            if (_sendQue.Count == 0) return;
+            // The queue is shared with the UI and receive threads, so the head is taken under its
+            // lock; sending and reporting happen outside it, as their callbacks wait for the UI.
+            PacketStruct head;
+            lock (_sendQue)
+            {
+                // no task to do
+                if (_sendQue.Count == 0) return;
+                head = _sendQue[0];
+            }
             
             // delay
-            if (_sendQue[0].IsActive)
+            if (head.IsActive)
             {
                 // Waits before treating the sent request as unanswered. Clearing IsActive below
                 // makes the next tick send it again.
-                if (!((DateTime.Now - _sendQue[0].Time).Milliseconds > 100)) return;
+                if (!((DateTime.Now - head.Time).TotalMilliseconds > 100)) return;
 
                 // retry count
-                _sendQue[0].Retry--;
+                head.Retry--;
 
                 // reset active flag
-                _sendQue[0].IsActive = false;
+                head.IsActive = false;
 
                 // check retry counter
-                if (_sendQue[0].Retry != 0) return;
+                if (head.Retry != 0) return;
 
                 // exceeded retry count, display message
-                MsgError?.Invoke($"Message timeout: {_sendQue[0].Address}");
+                MsgError?.Invoke($"Message timeout: {head.Address}");
 
                 // purge queue
-                _sendQue.Clear();
+                lock (_sendQue) _sendQue.Clear();
 
             }
             else
@@ -305,13 +323,13 @@ namespace MelviRex.Tools
                 try
                 {
                     // send out 
-                    Session?.Send(_sendQue[0].Packet.ToArray(), 0, _sendQue[0].Packet.Count);
+                    Session?.Send(head.Packet.ToArray(), 0, head.Packet.Count);
 
                     // set time
-                    _sendQue[0].Time = DateTime.Now;
+                    head.Time = DateTime.Now;
 
                     // active flag
-                    _sendQue[0].IsActive = true;
+                    head.IsActive = true;
                 }
                 catch (Exception ex)
                 {

@@ -38,6 +38,9 @@ namespace MelviRex.Tests
 
         public int Delay { get; set; }
 
+        // Bytes left off the end of each reply.
+        public int Cut { get; set; }
+
         public List<(int Fn, int Addr, int Value)> Seen { get { lock (_seen) return _seen.ToList(); } }
 
         public void Set(int addr, params int[] values)
@@ -81,7 +84,7 @@ namespace MelviRex.Tests
                                 (reply[9 + 2 * i], reply[10 + 2 * i]) = ((byte)(_regs[addr + i] >> 8), (byte)_regs[addr + i]);
                     }
                     Thread.Sleep(Delay);
-                    stream.Write(reply, 0, reply.Length);
+                    stream.Write(reply, 0, reply.Length - Cut);
                 }
             }
             catch (Exception) { /* closed */ }
@@ -258,6 +261,14 @@ namespace MelviRex.Tests
                 _host.Ui(() => new[] { "ceWorkPiece", "ceToolAlarm", "ceDReverse", "ceDLock" }.Select(x => _host.Get<CheckEdit>(x).Checked).ToArray()));
             Assert.Contains((4, 3200, 23), _peer.Seen);
             Assert.DoesNotContain(_peer.Seen, x => x != (4, 3200, 23));
+
+            // A reply short of its length is not shown, whatever the receive buffer held before.
+            _peer.Set(3200, 4);
+            _peer.Cut = 2;
+            Polls(3200, 3);
+            Assert.Equal("3", Text("tbJobNo"));
+            _peer.Cut = 0;
+            Wait(() => Text("tbJobNo") == "4", "whole reply shown");
         }
 
         [Fact]
@@ -355,10 +366,14 @@ namespace MelviRex.Tests
             manager.AddValue(0x1389, 7);
             manager.SetValue(0x0FA0, 1);
             manager.SetValue(0x0FA6, 0x1_0009);
+            // Only the same function's request counts as a duplicate.
+            manager.GetState(0x1234, 0x0102);
+            manager.GetValue(0x0FA0, 1);
             Assert.Equal(new[]
             {
                 "0 0 0 0 0 6 0 6 F A6 0 9", "0 0 0 0 0 6 0 6 F A0 0 1", "0 0 0 0 0 6 0 3 12 34 1 2",
                 "0 0 0 0 0 6 0 4 C 80 0 17", "0 0 0 0 0 6 0 6 13 88 AB CD", "0 0 0 0 0 6 0 6 13 89 0 7",
+                "0 0 0 0 0 6 0 4 12 34 1 2", "0 0 0 0 0 6 0 3 F A0 0 1",
             }, Queue(manager).Select(x => string.Join(" ", x.Packet.Select(b => b.ToString("X")))));
         }
 

@@ -157,6 +157,18 @@ namespace MelviRex.Tests
                 Assert.Same(_host.Get<NavigationPage>("navPageStepMgr"), Page);
             }
 
+            // A name no file can take fails the save: it is shown, and the job and its file stay.
+            _host.Ui(() =>
+            {
+                _host.Get<TextEdit>("tbJobName").Text = "A/B";
+                _host.Get<SpinEdit>("spinJobIndex").Value = 1;
+            });
+            _host.Answer(DialogResult.OK);
+            Click("btJobSave");
+            Assert.Equal(before, Files());
+            Assert.Equal(("First", 1), _host.Ui(() => (_host.Get<Job>("JobInfo").Header.Name, _host.Get<Job>("JobInfo").Header.JobNo)));
+            Assert.Same(_host.Get<NavigationPage>("navPageStepMgr"), Page);
+
             _host.Answer(DialogResult.Cancel);
             Click("btJobCancel");
             Assert.Same(_host.Get<NavigationPage>("navPageStepMgr"), Page);
@@ -169,7 +181,7 @@ namespace MelviRex.Tests
         [Fact]
         public void StepsOfEveryTypeSurviveReadAndSave()
         {
-            var job = new Job(4, 0, 0, "AllSteps");
+            var job = new Job(4, 5, 0, "AllSteps"); // a header that counts the steps still to come
             var fastening = new Job.StepFastening { ScrewCount = 2, ImageName = "part.jpg" };
             for (var i = 0; i < 2; i++)
                 fastening.PosList.Add(new Job.Pos
@@ -191,7 +203,6 @@ namespace MelviRex.Tests
                 (new Job.StepHeader(StepType.Message, "Say"), new Job.StepMessage { StateTextMsg = true, TextMsg = new List<string> { "a", "b", "c" }, ImgMsg = "img" }),
             };
             // The header's screw count is left at 0, for the save to recount.
-            job.Header.StepCount = steps.Length;
             var bytes = new List<byte>(job.Header.Data);
             foreach (var (header, body) in steps)
             {

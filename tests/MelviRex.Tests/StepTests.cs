@@ -235,6 +235,7 @@ namespace MelviRex.Tests
             foreach (var name in new[] { "part.jpg", "next.jpg" })
                 using (var bmp = new Bitmap(64, 48))
                     bmp.Save(Path.Combine(images, name), ImageFormat.Jpeg);
+            File.WriteAllText(Path.Combine(images, "bad.jpg"), "not an image");
             Click("btNewFastening", "btPosApply", "btPosNext", "btPosApply");
             Ui(() => ((Job.StepFastening)C<Job.StepBody>("StepData")).ImageName = "part.jpg");
 
@@ -258,6 +259,7 @@ namespace MelviRex.Tests
                         list.SelectedIndex = i;
                         mouseUp.Invoke(form, new object[] { Find("picImage"), new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
                     }
+                    form.FileName = "bad.jpg"; // a picked file that doesn't decode keeps the last picture
                     ((ComboBoxEdit)Find("cbCircleSize")).SelectedIndex = 2;
                     ((ComboBoxEdit)Find("cbCircleColor")).SelectedIndex = 3;
                 }
@@ -272,10 +274,10 @@ namespace MelviRex.Tests
             Assert.Null(error);
             Assert.Equal((images, "part.jpg", true), opened);
             var step = (Job.StepFastening)C<Job.StepBody>("StepData");
-            Assert.Equal(("next.jpg", 2, 3), (step.ImageName, step.CircleSize, step.CircleColor));
-            // Placed with Small circles: a quarter of 25 off the click.
-            Assert.Equal(new[] { (true, 94, 206), (true, 294, 156) }, step.PosList.Select(x => (x.State, (int)x.X, (int)x.Y)));
-            Assert.Equal((2, 294m, 156m, true), Ui(() => ((int)C<SpinEdit>("spinPosIndex").Value, C<SpinEdit>("spinPosX").Value,
+            Assert.Equal(("bad.jpg", 2, 3), (step.ImageName, step.CircleSize, step.CircleColor));
+            // Placed where clicked, the circle's centre.
+            Assert.Equal(new[] { (true, 100, 200), (true, 300, 150) }, step.PosList.Select(x => (x.State, (int)x.X, (int)x.Y)));
+            Assert.Equal((2, 300m, 150m, true), Ui(() => ((int)C<SpinEdit>("spinPosIndex").Value, C<SpinEdit>("spinPosX").Value,
                 C<SpinEdit>("spinPosY").Value, C<CheckEdit>("cbIsPosImg").Checked)));
         }
 
