@@ -10,8 +10,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using MelviRex.Tools;
-using MelviRex.Tools;
-using Job = MelviRex.Tools.Job;
 
 namespace MelviRex
 {

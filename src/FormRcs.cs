@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using MelviRex.Tools;
-using MelviRex.Tools;
 
 namespace MelviRex
 {
