@@ -25,7 +25,7 @@ namespace MelviRex
                     tbStepNameFasten.Text = header.Name;
                     toggleNonSeq.IsOn = fastening.StateNonSeq;
                     // 更新立柱
-                    UpdatePos(((StepFastening)body).PosList);
+                    UpdatePos(fastening.PosList);
                     break;
                 case StepType.Input:
                     var input = (StepInput)body;
@@ -128,8 +128,8 @@ namespace MelviRex
             cbPickUp1.Checked = pos.PickUp[0];
             cbPickUp2.Checked = pos.PickUp[1];
             cbIsPosImg.Checked = pos.State;
-            spinPosX.Value = (decimal)pos.X;
-            spinPosY.Value = (decimal)pos.Y;
+            spinPosX.Value = pos.X;
+            spinPosY.Value = pos.Y;
             // A false SubDrv selects the first driver option, and a true one selects the second.
             rgFastenDriver.SelectedIndex = !pos.SubDrv ? 0 : 1;
             PosEditIndex = index;
@@ -420,7 +420,7 @@ namespace MelviRex
                     date = $@"{values[4]}:{values[5]}:{values[6]}",
                     jobNo = values[7],
                     stepNo = values[8],
-                    stepType = (EventResult.StepType)values[9],   // 枚举转换数类型
+                    stepType = (StepType)values[9],   // 枚举转换数类型
                     actionType = (EventResult.ActionType)values[10],
                     actionResult = values[11],
                     error = values[12],

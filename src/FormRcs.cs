@@ -460,7 +460,7 @@ namespace MelviRex
                 // On disconnect the operator is moved off live pages. With no folder chosen only
                 // the empty page is shown; otherwise the job manager, which works from files. A job
                 // or settings edit keeps its page, so its Save and Cancel stay in reach.
-                if (!state && ((object)navFrame.SelectedPage == navPageOperation || (object)navFrame.SelectedPage == navPageEventMor))
+                if (!state && (navFrame.SelectedPage == navPageOperation || navFrame.SelectedPage == navPageEventMor))
                 {
                     if(string.IsNullOrWhiteSpace(FolderPath)) navFrame.SelectedPage = navPageEmpty;
                     else navFrame.SelectedPage = navPageJobMgr;                    
@@ -538,10 +538,9 @@ namespace MelviRex
 
                     // Only the page on screen when the frame arrives is updated, so a reply that
                     // lands after a page switch goes to whichever of the two pages is shown, or is
-                    // dropped. The cast to object compares references rather than any overloaded
-                    // equality.
-                    if ((object)navFrame.SelectedPage == navPageOperation) UpdateMor(arr);
-                    else if ((object)navFrame.SelectedPage == navPageEventMor) EventMor(arr);
+                    // dropped.
+                    if (navFrame.SelectedPage == navPageOperation) UpdateMor(arr);
+                    else if (navFrame.SelectedPage == navPageEventMor) EventMor(arr);
                 }
                     break;
                 case Command.Write: 
@@ -556,8 +555,8 @@ namespace MelviRex
         /// </summary>
         private void workTimer_Tick(object sender, EventArgs e)
         {
-            if((object)navFrame.SelectedPage == navPageOperation) TcpMgr.GetState(3200, 23);
-            else if ((object)navFrame.SelectedPage == navPageEventMor) TcpMgr.GetState(3300, 52);
+            if(navFrame.SelectedPage == navPageOperation) TcpMgr.GetState(3200, 23);
+            else if (navFrame.SelectedPage == navPageEventMor) TcpMgr.GetState(3300, 52);
         }
  
     }

@@ -6,19 +6,6 @@ namespace MelviRex.Tools
     public class EventResult
     {
         /// <summary>
-        /// The job's step types, in the same order as MelviRex.Tools.StepType.
-        /// </summary>
-        public enum StepType
-        {
-            None,
-            Fastening,
-            Input,
-            Output,
-            Delay,
-            Message
-        }
-
-        /// <summary>
         /// What the station did; a value with no member shows as its number.
         /// </summary>
         public enum ActionType
