@@ -223,9 +223,9 @@ namespace MelviRex
             setNet10.Text = $@"{Setting.NetInfo[2, 0]}.{Setting.NetInfo[2, 1]}." + $@"{Setting.NetInfo[2, 2]}.{Setting.NetInfo[2, 3]}";
             setNet11.Value = Setting.Port;
             var list_b = new List<BarcodeItem>();
-            // The barcode table always shows 512 rows, so Setting.Barcode and its parallel lists
-            // must each hold at least 512 entries.
-            for (var i = 0; i < 512; i++)
+            // The barcode table always shows BarcodeCount rows, so Setting.Barcode and its parallel
+            // lists must each hold at least that many entries.
+            for (var i = 0; i < SetInfo.BarcodeCount; i++)
             {
                 list_b.Add(new BarcodeItem
                 {

@@ -112,7 +112,7 @@ namespace MelviRex.Tools
             List<byte> packet = new List<byte>
             {
                 0x00, 0x00, 0x00, 0x00, 
-                0x00, 0x06, 0x00, 0x03,
+                0x00, 0x06, 0x00, (byte)Command.Read,
                 (byte)((addr >> 8) & 0xFF),
                 (byte)(addr & 0xFF), 
                 (byte)((count >> 8) & 0xFF), 
@@ -122,7 +122,7 @@ namespace MelviRex.Tools
             lock (_sendQue)
             {
                 // skip adding if the same read is already queued
-                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == 0x03) != null) return;
+                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == (byte)Command.Read) != null) return;
 
                 _sendQue?.Add(new PacketStruct(addr, packet, count));
             }
@@ -137,7 +137,7 @@ namespace MelviRex.Tools
             List<byte> packet = new List<byte>
             {
                 0x00, 0x00, 0x00, 0x00, 
-                0x00, 0x06, 0x00, 0x06,
+                0x00, 0x06, 0x00, (byte)Command.Write,
                 (byte) ((addr >> 8) & 0xFF), 
                 (byte) (addr & 0xFF), 
                 (byte) ((value >> 8) & 0xFF),
@@ -157,7 +157,7 @@ namespace MelviRex.Tools
             List<byte> packet = new List<byte>
             {
                 0x00, 0x00, 0x00, 0x00, 
-                0x00, 0x06, 0x00, 0x06,
+                0x00, 0x06, 0x00, (byte)Command.Write,
                 (byte) ((addr >> 8) & 0xFF), 
                 (byte) (addr & 0xFF), 
                 (byte) ((value >> 8) & 0xFF),
@@ -176,7 +176,7 @@ namespace MelviRex.Tools
             List<byte> packet = new List<byte>
             {
                 0x00, 0x00, 0x00, 0x00, 
-                0x00, 0x06, 0x00, 0x04,
+                0x00, 0x06, 0x00, (byte)Command.Monitor,
                 (byte)((addr >> 8) & 0xFF),
                 (byte)(addr & 0xFF), 
                 (byte)((count >> 8) & 0xFF), 
@@ -186,7 +186,7 @@ namespace MelviRex.Tools
             lock (_sendQue)
             {
                 // skip adding if the same read is already queued
-                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == 0x04) != null) return;
+                if (_sendQue?.Find(x => x.Address == addr && x.Count == count && x.Packet[7] == (byte)Command.Monitor) != null) return;
 
                 _sendQue?.Add(new PacketStruct(addr, packet, count));
             }
