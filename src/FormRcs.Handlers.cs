@@ -415,12 +415,12 @@ namespace MelviRex
                     // Every other job, meaning any entry whose number differs from the job being
                     // edited, must differ in both name and number. The first clash turns the
                     // matching label red and stops the save.
-                    foreach (var _ in from jobInfo in jobInfoList
+                    foreach (var other in from jobInfo in jobInfoList
                              where JobInfo.Header.JobNo != jobInfo.Index
                              select jobInfo)
                     {
-                        lbJobName.ForeColor = _.Name == tbJobName.Text.Trim() ? Color.Red : Color.Black;
-                        lbJobIndex.ForeColor = _.Index == spinJobIndex.Value ? Color.Red : Color.Black;
+                        lbJobName.ForeColor = other.Name == tbJobName.Text.Trim() ? Color.Red : Color.Black;
+                        lbJobIndex.ForeColor = other.Index == spinJobIndex.Value ? Color.Red : Color.Black;
                         if (lbJobName.ForeColor != Color.Black || lbJobIndex.ForeColor != Color.Black)
                             return;
                     }

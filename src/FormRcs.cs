@@ -304,9 +304,9 @@ namespace MelviRex
         private DevExpress.XtraGrid.Views.Grid.GridView gvResult;
         private DevExpress.XtraGrid.Columns.GridColumn colNo;
         private DevExpress.XtraGrid.Columns.GridColumn colTime;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumn1;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumn2;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumn3;
+        private DevExpress.XtraGrid.Columns.GridColumn colEventJobNo;
+        private DevExpress.XtraGrid.Columns.GridColumn colEventStepNo;
+        private DevExpress.XtraGrid.Columns.GridColumn colEventStepType;
         private DevExpress.XtraGrid.Columns.GridColumn colActionType;
         private DevExpress.XtraGrid.Columns.GridColumn colActionResult;
         private DevExpress.XtraGrid.Columns.GridColumn colError;
@@ -417,11 +417,11 @@ namespace MelviRex
                 {
                     // A null IP edit value throws here and is caught below, so the click then does
                     // nothing visible.
-                    string IpAddress = rbbConIpAddr.EditValue.ToString();
-                    int Port = Convert.ToInt32(rbbConPort.EditValue);
+                    string ipAddress = rbbConIpAddr.EditValue.ToString();
+                    int port = Convert.ToInt32(rbbConPort.EditValue);
                     // The caption changes only if Connect reports that the attempt started; the
                     // final caption is set later by OnConnectionChanged.
-                    if (TcpMgr.Connect(IpAddress, Port)) rbbConnect.Caption = "Connecting";
+                    if (TcpMgr.Connect(ipAddress, port)) rbbConnect.Caption = "Connecting";
                 }
                 else
                 {

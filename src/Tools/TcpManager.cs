@@ -74,7 +74,7 @@ namespace MelviRex.Tools
         /// connected or when the address can't be parsed. The outcome arrives later through
         /// Session_Connected or Session_Error.
         /// </summary>
-        public bool Connect(string target, int option)
+        public bool Connect(string target, int port)
         {
             var result = false;
 
@@ -82,7 +82,7 @@ namespace MelviRex.Tools
             {
                 if (!Session.IsConnected)
                 {
-                    var ipEp = new IPEndPoint(IPAddress.Parse(target), option);
+                    var ipEp = new IPEndPoint(IPAddress.Parse(target), port);
                     Session.Connect(ipEp);
                     result = true;
                 }
