@@ -284,7 +284,7 @@ namespace MelviRex
             Setting.PickUpState = new[,] { { setEnc13.Checked, setEnc14.Checked }, { setEnc15.Checked, setEnc16.Checked } };
             Setting.PickUpValue = new[, ,] { { { (int)setEnc17.Value, (int)setEnc21.Value }, { (int)setEnc18.Value, (int)setEnc22.Value } }, { { (int)setEnc19.Value, (int)setEnc23.Value }, { (int)setEnc20.Value, (int)setEnc24.Value } } };
             // Each '-' separated part must parse as an int, or int.Parse throws and the settings
-            // after this line are not changed. RestPos on line 321 follows the same rule.
+            // after this line are not changed. RestPos below follows the same rule.
             Setting.ZeroPointValue = setEnc25.Text.Split('-').Select(int.Parse).ToArray();
             // I/O设置
             Setting.InputType = ((List<InputOutputListItem>)gcSetInput.DataSource).Select(x => repSetInputFunc.Items.IndexOf(x.Assign)).ToArray();
@@ -355,7 +355,7 @@ namespace MelviRex
                     lbTotScrew.Text = $@"{values[4]}";
                     // In count-up mode the label shows the number done as total minus remaining.
                     // For example, a total of 8 with 3 left shows 5. Otherwise it shows the
-                    // remaining value as it is. Lines 342 and 343 do the same with the job
+                    // remaining value as it is. The else branch does the same with the job
                     // counters, values[2] and values[3], instead of the step counters, values[4]
                     // and values[5].
                     lbCurScrew.Text = cbCountUp.Checked ? $@"{values[4] - values[5]}" : $@"{values[5]}";
